@@ -1,0 +1,182 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.AutoCAD.ApplicationServices;
+using Application = Autodesk.AutoCAD.ApplicationServices.Application;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.DataExtraction;
+using Autodesk.AutoCAD.DataExtractionWizard;
+using Xunit;
+
+namespace DataExtractionWizard.Tests
+{
+	/// <summary>EATTEXT, EATTEXTEDIT and EATTEXTUPDATE, driven through the host program and the real dialogs.</summary>
+	public class WizardTests : HostRun
+	{
+		/// <summary>On the page of type T: act on it, then click the button that pick chooses.</summary>
+		public static Func<Form, bool> OnPage<T>(Action<T> act, Func<IWizardDialog, Button> pick) where T : Control
+		{
+			return f =>
+			{
+				WizardBase wizard = f as WizardBase;
+				if (wizard == null || wizard.UIRoot.Controls.Count == 0 || !(wizard.UIRoot.Controls[0] is T))
+					return false;
+				if (act != null)
+					act((T)wizard.UIRoot.Controls[0]);
+				pick(wizard).PerformClick();
+				return true;
+			};
+		}
+
+		static Button Next(IWizardDialog w) { return w.NavigateNext; }
+		static Button Finish(IWizardDialog w) { return w.NavigateFinish; }
+
+		public static Table[] Tables(Database db)
+		{
+			return db.ModelSpace.Cast<ObjectId>().Select(id => db.GetObject(id)).OfType<Table>().ToArray();
+		}
+
+		/// <summary>Inserts an extraction table of the current drawing as Finish does, and saves the drawing.</summary>
+		string InsertTable(string layer)
+		{
+			Document doc = Application.DocumentManager.Open(PathOf("sample.dwg"));
+			ExtractionManager manager = new ExtractionManager();
+			manager.Template.ExtractSettings.Drawings.CurrentDwgOnly = true;
+			manager.TableSettings.Title = "Doors";
+			manager.DrawingDataSet.Extract(false);
+			manager.Finish();
+			Table table = Tables(doc.Database).Single();
+			table.Layer = layer;
+			doc.Database.SaveAs(PathOf("sample.dwg"));
+			return table.ObjectId.Handle.ToString("X");
+		}
+
+		void ChangeDrawing(string from, string to)
+		{
+			File.WriteAllText(PathOf("sample.dwg"), File.ReadAllText(PathOf("sample.dwg")).Replace(from, to));
+		}
+
+		static string[] Cells(Table table)
+		{
+			return Enumerable.Range(0, table.NumRows).SelectMany(r => Enumerable.Range(0, table.NumColumns).Select(c => table.TextString(r, c))).ToArray();
+		}
+
+		[Fact]
+		public void WizardInsertsTheTableAndWritesTheFileAsChosen()
+		{
+			Script(
+				OnPage<BeginPanel>(null, Next),
+				OnPage<SelectDrawingsPanel>(null, Next),
+				OnPage<SelectAttributesPanel>(p => Field<CheckedListBox>(p, "BlocksList").SetItemChecked(Field<CheckedListBox>(p, "BlocksList").Items.IndexOf("WINDOW"), false), Next),
+				OnPage<FinalizeOutputPanel>(p => { Field<CheckBox>(p, "ExportFileCheckBox").Checked = true; Field<TextBox>(p, "FileNameTextBox").Text = PathOf("out.csv"); }, Next),
+				OnPage<TableStyleSettingsPanel>(p => Field<TextBox>(p, "TitleTextBox").Text = "Door schedule", Next),
+				OnPage<FinishPanel>(null, Finish));
+			Run("sample.dwg", "EATTEXT", "QSAVE", "QUIT");
+
+			string[] rows = File.ReadAllLines(PathOf("out.csv"));
+			Table table = Tables(new Database(PathOf("sample.dwg"))).Single();
+			Assert.Contains(rows, r => r.StartsWith("2,DOOR,"));
+			Assert.DoesNotContain(rows, r => r.Contains("WINDOW"));
+			Assert.Equal("Door schedule", table.TextString(0, 0));
+			Assert.Equal(rows.Length + 1, table.NumRows);
+		}
+
+		[Fact]
+		public void CommandLineModeRunsTheCommandLineExtraction()
+		{
+			string display = Environment.GetEnvironmentVariable("DISPLAY");
+			Environment.SetEnvironmentVariable("DISPLAY", null);
+			try
+			{
+				Run("sample.dwg", "EATTEXT", "", "No", "No", "No", "Csv", PathOf("out.csv"), "QUIT");
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("DISPLAY", display);
+			}
+			Assert.True(File.Exists(PathOf("out.csv")));
+		}
+
+		[Fact]
+		public void ProgressDialogCancelStopsAnExtractionOfSeveralDrawings()
+		{
+			Application.DocumentManager.Open(PathOf("sample.dwg"));
+			using (WizardManager wm = new WizardManager())
+			{
+				wm.SetDialog(new WizardBase());
+				DrawingDataSet ds = wm.DataExtractionManager.DrawingDataSet;
+				ds.Template.ExtractSettings.Drawings.Add(PathOf("sample.dwg"));
+				ds.Template.ExtractSettings.Drawings.Add(PathOf("second.dwg"));
+				int events = 0;
+				ds.OnExport += (s, e) =>
+				{
+					if (events++ == 0)
+						System.Windows.Forms.Application.OpenForms.OfType<ProgressDialog>().Single().Controls.OfType<Button>().Single().PerformClick();
+				};
+				Assert.False(wm.DoExtraction());
+				Assert.Equal(2, events);
+			}
+		}
+
+		[Fact]
+		public void UpdateRebuildsTheTableFromTheChangedDrawing()
+		{
+			string handle = InsertTable("0");
+			ChangeDrawing("value=\"800\"", "value=\"700\"");
+			Run("sample.dwg", "EATTEXTUPDATE", handle, "QSAVE", "QUIT");
+			string[] cells = Cells(Tables(new Database(PathOf("sample.dwg"))).Single());
+			Assert.Contains("700", cells);
+			Assert.DoesNotContain("800", cells);
+			Assert.Equal("Doors", cells[0]);
+		}
+
+		[Fact]
+		public void UpdateSkipsTablesOnLockedLayers()
+		{
+			string handle = InsertTable("Locked");
+			ChangeDrawing("value=\"800\"", "value=\"700\"");
+			string output = Run("sample.dwg", "EATTEXTUPDATE", handle, "QSAVE", "QUIT");
+			Assert.Contains("1 table is on a locked layer", output);
+			Assert.Contains("800", Cells(Tables(new Database(PathOf("sample.dwg"))).Single()));
+		}
+
+		[Fact]
+		public void UpdateOfAHandEditedTableAsksFirstAndCancelKeepsIt()
+		{
+			string handle = InsertTable("0");
+			ChangeDrawing("<cell>Oak</cell>", "<cell>Teak</cell>");
+			Script(f =>
+			{
+				if (!(f is Autodesk.AutoCAD.DataExtractionUI.AcDxWarningDlg))
+					return false;
+				f.DialogResult = DialogResult.Cancel;
+				return true;
+			});
+			Run("sample.dwg", "EATTEXTUPDATE", handle, "QSAVE", "QUIT");
+			Assert.Contains("Teak", Cells(Tables(new Database(PathOf("sample.dwg"))).Single()));
+		}
+
+		[Fact]
+		public void EditStartsAtTheDrawingsAndRebuildsWithTheNewTitleAndStyle()
+		{
+			string handle = InsertTable("0");
+			Script(
+				OnPage<SelectDrawingsPanel>(null, Next),
+				OnPage<SelectAttributesPanel>(null, Next),
+				OnPage<FinalizeOutputPanel>(null, Next),
+				OnPage<TableStyleSettingsPanel>(p =>
+				{
+					Assert.Equal("Doors", Field<TextBox>(p, "TitleTextBox").Text);
+					Field<TextBox>(p, "TitleTextBox").Text = "Openings";
+					Field<ComboBox>(p, "TableStyleComboBox").SelectedItem = "Schedule";
+				}, Next),
+				OnPage<FinishPanel>(null, Finish));
+			Run("sample.dwg", "EATTEXTEDIT", handle, "QSAVE", "QUIT");
+			Database db = new Database(PathOf("sample.dwg"));
+			Table table = Tables(db).Single();
+			Assert.Equal("Openings", table.TextString(0, 0));
+			Assert.Equal("Schedule", ((TableStyle)db.GetObject(table.TableStyle)).Name);
+		}
+	}
+}
