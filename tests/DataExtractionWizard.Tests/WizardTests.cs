@@ -65,13 +65,14 @@ namespace DataExtractionWizard.Tests
 		[Fact]
 		public void WizardInsertsTheTableAndWritesTheFileAsChosen()
 		{
+			GridColumnStylesCollection grid = null;
 			Script(
 				OnPage<BeginPanel>(null, Next),
 				OnPage<SelectDrawingsPanel>(null, Next),
 				OnPage<SelectAttributesPanel>(p => Field<CheckedListBox>(p, "BlocksList").SetItemChecked(Field<CheckedListBox>(p, "BlocksList").Items.IndexOf("WINDOW"), false), Next),
 				OnPage<FinalizeOutputPanel>(p => { Field<CheckBox>(p, "ExportFileCheckBox").Checked = true; Field<TextBox>(p, "FileNameTextBox").Text = PathOf("out.csv"); }, Next),
 				OnPage<TableStyleSettingsPanel>(p => Field<TextBox>(p, "TitleTextBox").Text = "Door schedule", Next),
-				OnPage<FinishPanel>(null, Finish));
+				OnPage<FinishPanel>(p => grid = Field<Autodesk.AutoCAD.DataExtractionUI.AcDxDataGrid>(p, "PreviewGrid").TableStyles[0].GridColumnStyles, Finish));
 			Run("sample.dwg", "EATTEXT", "QSAVE", "QUIT");
 
 			string[] rows = File.ReadAllLines(PathOf("out.csv"));
@@ -80,6 +81,7 @@ namespace DataExtractionWizard.Tests
 			Assert.DoesNotContain(rows, r => r.Contains("WINDOW"));
 			Assert.Equal("Door schedule", table.TextString(0, 0));
 			Assert.Equal(rows.Length + 1, table.NumRows);
+			Assert.True(grid["File"].Width > 3 * grid["Count"].Width);
 		}
 
 		[Fact]
