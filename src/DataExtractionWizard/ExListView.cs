@@ -38,6 +38,11 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 		// items by their text on its own.
 		private SortOrder m_sorting = SortOrder.None;
 
+		// Mono raises ColumnClick for every mouse button on a header, .NET for the left one
+		// only; under Mono the button is told from the application's last button-up message.
+		private static readonly bool s_isMono = Type.GetType("Mono.Runtime") != null;
+		private HeaderButtonFilter m_buttonFilter = null;
+
 		// The header being edited in place; m_editColumn is -1 when no edit is open.
 		private ColumnLabelTextBox m_editBox = null;
 		private int m_editColumn = -1;
@@ -63,6 +68,7 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 				m_editBox.Dispose();
 				m_editBox = null;
 			}
+			RemoveButtonFilter();
 			base.Dispose(disposing);
 			if (disposing && m_imageList != null)
 			{
@@ -150,12 +156,40 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 		{
 		}
 
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			if (s_isMono && m_buttonFilter == null)
+			{
+				m_buttonFilter = new HeaderButtonFilter();
+				Application.AddMessageFilter(m_buttonFilter);
+			}
+		}
+
+		protected override void OnHandleDestroyed(EventArgs e)
+		{
+			RemoveButtonFilter();
+			base.OnHandleDestroyed(e);
+		}
+
+		private void RemoveButtonFilter()
+		{
+			if (m_buttonFilter != null)
+			{
+				Application.RemoveMessageFilter(m_buttonFilter);
+				m_buttonFilter = null;
+			}
+		}
+
 		/// <summary>
 		/// A click on the sorted header flips the order; a click on another header sorts by that
-		/// column, ascending.
+		/// column, ascending. Only the left mouse button clicks a header.
 		/// </summary>
 		protected override void OnColumnClick(ColumnClickEventArgs e)
 		{
+			if (m_buttonFilter != null && !m_buttonFilter.LastButtonWasLeft)
+				return;
+
 			base.OnColumnClick(e);
 
 			if (e.Column == this.SortColumn)
@@ -224,11 +258,13 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 					maxWidth = g.MeasureString(BaseColumns[col].Text, this.Font, 500, sf).Width;
 				}
 
+				// The cells of the first column are indented by the width of the small images.
+				float indent = (col == 0 && this.SmallImageList != null) ? this.SmallImageList.ImageSize.Width : 0;
 				foreach (ListViewItem lvi in this.Items)
 				{
 					if (col < 0 || col >= lvi.SubItems.Count)
 						continue;
-					float width = g.MeasureString(lvi.SubItems[col].Text, this.Font, 500, sf).Width;
+					float width = indent + g.MeasureString(lvi.SubItems[col].Text, this.Font, 500, sf).Width;
 					if (width > maxWidth)
 						maxWidth = width;
 				}
@@ -395,6 +431,28 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Remembers whether the last mouse button released in the application was the left one.
+		/// </summary>
+		private class HeaderButtonFilter : IMessageFilter
+		{
+			private const int WM_LBUTTONUP = 0x0202;
+			private const int WM_RBUTTONUP = 0x0205;
+			private const int WM_MBUTTONUP = 0x0208;
+			private const int WM_XBUTTONUP = 0x020C;
+
+			public bool LastButtonWasLeft = true;
+
+			public bool PreFilterMessage(ref Message m)
+			{
+				if (m.Msg == WM_LBUTTONUP)
+					LastButtonWasLeft = true;
+				else if (m.Msg == WM_RBUTTONUP || m.Msg == WM_MBUTTONUP || m.Msg == WM_XBUTTONUP)
+					LastButtonWasLeft = false;
+				return false;
+			}
+		}
 
 		/// <summary>
 		/// Column collection of an ExListView. It works on the list view's own collection and
