@@ -24,7 +24,8 @@ namespace DataExtractionWizard.Tests
 					return false;
 				if (act != null)
 					act((T)wizard.UIRoot.Controls[0]);
-				pick(wizard).PerformClick();
+				// Clicked after the tick, so that a dialog the click opens does not run inside it.
+				wizard.BeginInvoke((Action)(() => pick(wizard).PerformClick()));
 				return true;
 			};
 		}
@@ -82,6 +83,33 @@ namespace DataExtractionWizard.Tests
 			Assert.Equal("Door schedule", table.TextString(0, 0));
 			Assert.Equal(rows.Length + 1, table.NumRows);
 			Assert.True(grid["File"].Width > 3 * grid["Count"].Width);
+		}
+
+		[Fact]
+		public void WizardStartsFromATemplateAndCancelAsksFirst()
+		{
+			ExtractionManager settings = new ExtractionManager();
+			settings.Template.ExtractSettings.Drawings.Add(PathOf("second.dwg"));
+			settings.Template.Save(PathOf("good.blk"));
+			string[] listed = null, blocks = null;
+			bool asked = false;
+			Script(
+				OnPage<BeginPanel>(p => { Field<RadioButton>(p, "TemplateButton").Checked = true; Field<TextBox>(p, "Filename_textBox").Text = PathOf("good.blk"); }, Next),
+				OnPage<SelectDrawingsPanel>(p => listed = Field<ListView>(p, "DrawingsListView").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray(), Next),
+				OnPage<SelectAttributesPanel>(p => blocks = Field<CheckedListBox>(p, "BlocksList").Items.Cast<string>().ToArray(), w => w.NavigateCancel),
+				f =>
+				{
+					if (f is WizardBase)
+						return false;
+					asked = true;
+					f.DialogResult = DialogResult.Yes;
+					return true;
+				});
+			Run("sample.dwg", "EATTEXT", "QSAVE", "QUIT");
+			Assert.Equal(new[] { PathOf("second.dwg") }, listed);
+			Assert.Equal(new[] { "DOOR", "TREE" }, blocks);
+			Assert.True(asked);
+			Assert.Empty(Tables(new Database(PathOf("sample.dwg"))));
 		}
 
 		[Fact]
