@@ -80,6 +80,17 @@ namespace DataExtractionWizard.Tests
 		}
 
 		[Fact]
+		public void NothingToExtractIsReportedAndNoFileWritten()
+		{
+			File.WriteAllText(PathOf("empty.dwg"), "<drawing><space handle=\"1\" name=\"Model\" /></drawing>");
+			string none = Run("sample.dwg", "-EATTEXT", "Objects", "FFFF", "QUIT");
+			string empty = Run("sample.dwg", "-EATTEXT", "Selectdwg", PathOf("empty.dwg"), "No", "No", "No", "Csv", PathOf("out.csv"), "QUIT");
+			Assert.Contains("No blocks were selected", none);
+			Assert.Contains("No blocks with data were found", empty);
+			Assert.False(File.Exists(PathOf("out.csv")));
+		}
+
+		[Fact]
 		public void TemplateSourceUsesTheTemplateAndRejectsOtherFiles()
 		{
 			ExtractionManager settings = new ExtractionManager();

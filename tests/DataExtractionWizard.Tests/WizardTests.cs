@@ -162,6 +162,30 @@ namespace DataExtractionWizard.Tests
 		}
 
 		[Fact]
+		public void UpdateListsTheMissingDrawingsAndLeavesTheTable()
+		{
+			Document doc = Application.DocumentManager.Open(PathOf("sample.dwg"));
+			ExtractionManager manager = new ExtractionManager();
+			manager.Template.ExtractSettings.Drawings.Add(PathOf("second.dwg"));
+			manager.DrawingDataSet.Extract(false);
+			manager.Finish();
+			doc.Database.SaveAs(PathOf("sample.dwg"));
+			File.Delete(PathOf("second.dwg"));
+			string[] missing = null;
+			Script(f =>
+			{
+				UpdateErrorDlg dialog = f as UpdateErrorDlg;
+				if (dialog == null)
+					return false;
+				missing = dialog.FileList.Items.Cast<string>().ToArray();
+				dialog.DialogResult = DialogResult.OK;
+				return true;
+			});
+			Run("sample.dwg", "EATTEXTUPDATE", Tables(doc.Database).Single().ObjectId.Handle.ToString("X"), "QUIT");
+			Assert.Equal(new[] { PathOf("second.dwg") }, missing);
+		}
+
+		[Fact]
 		public void UpdateSkipsTablesOnLockedLayers()
 		{
 			string handle = InsertTable("Locked");
