@@ -61,7 +61,7 @@ namespace Autodesk.AutoCAD.EditorInput
 		internal Editor(Document document)
 		{
 			this.document = document;
-			UseCommandLineInterface = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY"));
+			UseCommandLineInterface = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")) || Environment.GetEnvironmentVariable("HOST_COMMAND_LINE") == "1";
 		}
 
 		public bool UseCommandLineInterface { get; set; }

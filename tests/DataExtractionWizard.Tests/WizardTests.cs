@@ -115,15 +115,14 @@ namespace DataExtractionWizard.Tests
 		[Fact]
 		public void CommandLineModeRunsTheCommandLineExtraction()
 		{
-			string display = Environment.GetEnvironmentVariable("DISPLAY");
-			Environment.SetEnvironmentVariable("DISPLAY", null);
+			Environment.SetEnvironmentVariable("HOST_COMMAND_LINE", "1");
 			try
 			{
 				Run("sample.dwg", "EATTEXT", "", "No", "No", "No", "Csv", PathOf("out.csv"), "QUIT");
 			}
 			finally
 			{
-				Environment.SetEnvironmentVariable("DISPLAY", display);
+				Environment.SetEnvironmentVariable("HOST_COMMAND_LINE", null);
 			}
 			Assert.True(File.Exists(PathOf("out.csv")));
 		}
