@@ -145,7 +145,9 @@ namespace Autodesk.AutoCAD.DataExtractionUI
 			StringFormat sf = new StringFormat(StringFormat.GenericTypographic);
 			SizeF stringMeasureNew;
 
-			Graphics gf = Graphics.FromHwnd(Handle);
+			// Measured on the screen until the list has a window, so that measuring a hidden list
+			// does not create its window before the page has one (under Mono it then stays outside the page).
+			Graphics gf = Graphics.FromHwnd(IsHandleCreated ? Handle : IntPtr.Zero);
 			using(gf)
 			{
 				// Also determine the width of the header (we don't want it getting cut off no matter what)

@@ -67,9 +67,17 @@ namespace DataExtractionWizard.Tests
 		public void WizardInsertsTheTableAndWritesTheFileAsChosen()
 		{
 			GridColumnStylesCollection grid = null;
+			bool listInPage = false;
 			Script(
 				OnPage<BeginPanel>(null, Next),
-				OnPage<SelectDrawingsPanel>(null, Next),
+				OnPage<SelectDrawingsPanel>(p =>
+				{
+					// The drawing list, hidden when the page opens, is drawn inside the page once its mode is chosen.
+					Field<RadioButton>(p, "SelectedDrawingsRadioBtn").PerformClick();
+					ListView list = Field<ListView>(p, "DrawingsListView");
+					listInPage = list.Visible && p.RectangleToScreen(list.Bounds).Contains(list.PointToScreen(System.Drawing.Point.Empty));
+					Field<RadioButton>(p, "CurrentDrawingRadioBtn").PerformClick();
+				}, Next),
 				OnPage<SelectAttributesPanel>(p => Field<CheckedListBox>(p, "BlocksList").SetItemChecked(Field<CheckedListBox>(p, "BlocksList").Items.IndexOf("WINDOW"), false), Next),
 				OnPage<FinalizeOutputPanel>(p => { Field<CheckBox>(p, "ExportFileCheckBox").Checked = true; Field<TextBox>(p, "FileNameTextBox").Text = PathOf("out.csv"); }, Next),
 				OnPage<TableStyleSettingsPanel>(p => Field<TextBox>(p, "TitleTextBox").Text = "Door schedule", Next),
@@ -83,6 +91,7 @@ namespace DataExtractionWizard.Tests
 			Assert.Equal("Door schedule", table.TextString(0, 0));
 			Assert.Equal(rows.Length + 1, table.NumRows);
 			Assert.True(grid["File"].Width > 3 * grid["Count"].Width);
+			Assert.True(listInPage);
 		}
 
 		[Fact]
