@@ -240,6 +240,8 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 
 			DataListView.Init(wizardManager);
 			DoDataExchange(false);
+			// EATTEXTEDIT's wizard (no Begin page) only rebuilds its table, so it offers no output choice.
+			OutputGroupBox.Visible = wizardManager.Panels[0] is BeginPanel;
 		}
 
 		#region Event Handlers

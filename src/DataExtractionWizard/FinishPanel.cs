@@ -100,9 +100,11 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 
 			ExtractionManager dxMan = wizardManager.DataExtractionManager;
 			string text = LocalResources.GetString("FinishPanelText");
-			if (dxMan.TableSettings.IsInsertTable)
+			// EATTEXTEDIT's wizard (no Begin page) rebuilds its table and writes no file, so it announces neither.
+			bool outputs = wizardManager.Panels[0] is BeginPanel;
+			if (outputs && dxMan.TableSettings.IsInsertTable)
 				text += " " + LocalResources.GetString("FinishPanelInsertTable");
-			if (dxMan.ExtractToFileSettings.IsExportFile)
+			if (outputs && dxMan.ExtractToFileSettings.IsExportFile)
 				text += " " + string.Format(LocalResources.GetString("FinishPanelExportFile"),
 					dxMan.ExtractToFileSettings.FileName);
 			FinishLabel.Text = text;

@@ -45,6 +45,8 @@ namespace DataExtractionWizard.Tests
 			ExtractionManager manager = new ExtractionManager();
 			manager.Template.ExtractSettings.Drawings.CurrentDwgOnly = true;
 			manager.TableSettings.Title = "Doors";
+			manager.ExtractToFileSettings.IsExportFile = true;
+			manager.ExtractToFileSettings.FileName = PathOf("doors.csv");
 			manager.DrawingDataSet.Extract(false);
 			manager.Finish();
 			Table table = Tables(doc.Database).Single();
@@ -223,22 +225,26 @@ namespace DataExtractionWizard.Tests
 		public void EditStartsAtTheDrawingsAndRebuildsWithTheNewTitleAndStyle()
 		{
 			string handle = InsertTable("0");
+			bool outputOffered = true;
+			string finishText = null;
 			Script(
 				OnPage<SelectDrawingsPanel>(null, Next),
 				OnPage<SelectAttributesPanel>(null, Next),
-				OnPage<FinalizeOutputPanel>(null, Next),
+				OnPage<FinalizeOutputPanel>(p => outputOffered = Field<GroupBox>(p, "OutputGroupBox").Visible, Next),
 				OnPage<TableStyleSettingsPanel>(p =>
 				{
 					Assert.Equal("Doors", Field<TextBox>(p, "TitleTextBox").Text);
 					Field<TextBox>(p, "TitleTextBox").Text = "Openings";
 					Field<ComboBox>(p, "TableStyleComboBox").SelectedItem = "Schedule";
 				}, Next),
-				OnPage<FinishPanel>(null, Finish));
+				OnPage<FinishPanel>(p => finishText = Field<Label>(p, "FinishLabel").Text, Finish));
 			Run("sample.dwg", "EATTEXTEDIT", handle, "QSAVE", "QUIT");
 			Database db = new Database(PathOf("sample.dwg"));
 			Table table = Tables(db).Single();
 			Assert.Equal("Openings", table.TextString(0, 0));
 			Assert.Equal("Schedule", ((TableStyle)db.GetObject(table.TableStyle)).Name);
+			Assert.False(outputOffered);
+			Assert.DoesNotContain("doors.csv", finishText);
 		}
 	}
 }
