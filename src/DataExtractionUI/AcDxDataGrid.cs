@@ -76,7 +76,8 @@ namespace Autodesk.AutoCAD.DataExtractionUI
 			DataColumn dc = dt.Columns[nCol];
 
 			float fMaxWidth = 0;
-			int nNumRows = dt.Rows.Count;
+			// The rows the grid shows: those of the bound view, without filtered or deleted rows.
+			int nNumRows = (DataSource as DataView ?? dt.DefaultView).Count;
 
 			Graphics g = Graphics.FromHwnd(this.Handle);
 			StringFormat sf = new StringFormat(StringFormat.GenericTypographic);
@@ -100,6 +101,7 @@ namespace Autodesk.AutoCAD.DataExtractionUI
 			}
 
 			g.Dispose();
+			sf.Dispose();
 			// Add 10 since we can't really pass in a right aligned stringformat to measure
 			// the string.  This means when sizing the column to match, we acutally make a
 			// column slightly larger that the string we measure it by.

@@ -360,9 +360,8 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
                 // FileInfo throws ArgumentException for an empty or malformed path, which the
                 // catch below reports as a bad template.
                 System.IO.FileInfo fileInfo = new System.IO.FileInfo(Filename_textBox.Text);
-                // The extension test is case-sensitive, so a file ending in ".BLK" is reported as
-                // not found.
-                if (fileInfo.Exists && fileInfo.Extension == ".blk")
+                // The extension test ignores case, so a file ending in ".BLK" is also taken.
+                if (fileInfo.Exists && string.Compare(fileInfo.Extension, ".blk", true) == 0)
                 {
                     // A cached template is reused only when the path matches the last one loaded
                     // (case-insensitive) and the manager still holds a template; otherwise the

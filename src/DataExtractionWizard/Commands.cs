@@ -186,6 +186,7 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 							UpdateErrorDlg errorDlg = new UpdateErrorDlg();
 							errorDlg.FileList.Items.AddRange(warnings.ToArray());
 							errorDlg.ShowDialog();
+							errorDlg.Dispose();
 							// A failed drawing validation ends the whole command, so any tables
 							// left in the selection are not updated.
 							return;
@@ -459,9 +460,10 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 							{
 								if (table.TableStyle != settings.TableStyle)
 								{
-									// Redundant while the table is already opened for write, and
-									// it runs only when the style really changed.
-									table.UpgradeOpen();
+									// The table is already open for write, which the host refuses
+									// to upgrade again.
+									if (!table.IsWriteEnabled)
+										table.UpgradeOpen();
 									table.TableStyle = settings.TableStyle;
 								}
 

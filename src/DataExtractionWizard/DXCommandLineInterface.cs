@@ -390,9 +390,8 @@ namespace Autodesk.AutoCAD.DataExtractionWizard {
 					} else if (dxMan.ExtractToFileSettings.Ext == OutputType.Tab) {
 						filepath = sUserInput + "." + LocalResources.GetString("tabSystemDefaultExt");
 					} else {
-						// Formats other than Csv and Tab use the enum member name as the
-						// extension, for example "Excel" or "Access".
-						filepath = sUserInput + "." + dxMan.ExtractToFileSettings.Ext.ToString();
+						// Excel and Access files take the extensions xls and mdb.
+						filepath = sUserInput + "." + (dxMan.ExtractToFileSettings.Ext == OutputType.Excel ? "xls" : "mdb");
 					}
 				}
 
@@ -471,14 +470,14 @@ namespace Autodesk.AutoCAD.DataExtractionWizard {
 
 		#region Template
 		/// <summary>
-		/// Only a file whose extension is exactly ".blk" is tried; this is case-sensitive, so
-		/// ".BLK" returns false with no message.
+		/// Only a file whose extension is ".blk", in any case, is tried; any other returns false
+		/// with no message.
 		/// </summary>
 		internal bool loadTemplateFile(string sResult) {
 			Document doc = Application.DocumentManager.MdiActiveDocument;
 			Editor ed = doc.Editor;
 			FileInfo fileinfo = new FileInfo(sResult);
-			if (fileinfo.Extension == ".blk") {
+			if (string.Compare(fileinfo.Extension, ".blk", true) == 0) {
 				try {
 					Template templ = Template.FromFile(sResult);
 					if (templ != null) {

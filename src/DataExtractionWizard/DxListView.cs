@@ -128,6 +128,7 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
       {
         if (g != null)
           g.Dispose();
+        strFmt.Dispose();
       }
       // Adds 10 pixels of padding; e.g. a widest text of 83.6 gives 93.
       return (int)fWidth + 10;
@@ -612,7 +613,7 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
             strBlockName = ivf.Format(strBlockName) as string;
 
           // Only values from rows whose block name passes the block-name filter are offered.
-          if (colBlockName.ValueFilter.IsOk(strBlockName))
+          if (colBlockName.ValueFilter == null || colBlockName.ValueFilter.IsOk(strBlockName))
           {
             if (!ht.Contains(strCount))
             {
@@ -647,7 +648,7 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
           if (ivf != null)
             strBlockName = ivf.Format(strBlockName) as string;
 
-          if (colBlockName.ValueFilter.IsOk(strBlockName))
+          if (colBlockName.ValueFilter == null || colBlockName.ValueFilter.IsOk(strBlockName))
           {
             if (!ht.Contains(strCol))
             {

@@ -642,8 +642,8 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 		{
 			System.Windows.Forms.DialogResult result = sdlgOpenFile.ShowDialog();
 
-			// The loop repeats only when a dialog reopened after an error returns OK. Each file
-			// sets result to None, so a clean pass through all files ends the loop.
+			// The loop repeats only when a dialog reopened after an error returns OK. Each pass
+			// sets result to None first, so a clean pass through all files ends the loop.
 			while (result == DialogResult.OK)
 			{
 				CultureInfo      ci = CultureInfo.InvariantCulture;
@@ -655,9 +655,9 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 					currentDrawings.Add(item.Text.ToLower(ci));
 
 				Hashtable loadedLayoutNames = new Hashtable();
+				result = DialogResult.None;
 				foreach (string fileName in sdlgOpenFile.GetFilenames())
 				{
-					result = DialogResult.None;
 					if (currentDrawings.Contains(fileName.ToLower(ci)))
 						continue;
 
@@ -665,9 +665,8 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 					{
 						loadedLayoutNames.Clear();
 						string ext = System.IO.Path.GetExtension(fileName);
-						// This comparison is ordinal and case-sensitive, so ".DST" is not handled
-						// as a sheet set and goes to AddDwgIfNew as a drawing.
-						if (ext.CompareTo(".dst") == 0)
+						// The comparison ignores case, so ".DST" is also handled as a sheet set.
+						if (string.Compare(ext, ".dst", true) == 0)
 						{
 							// if this fails for some reason, the AcSmComponents
 							// dll may not be registered.
@@ -988,8 +987,9 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 
 			if (DrawingsListView.Items.Count > 0 )
 			{
-				// Selects the focused item left after removal, so the remove menu stays usable.
-				DrawingsListView.FocusedItem.Selected = true;
+				// Selects the focused item left after removal, or the first, so the remove menu
+				// stays usable.
+				(DrawingsListView.FocusedItem ?? DrawingsListView.Items[0]).Selected = true;
 			}
 
 			ResizeListViewColumns();

@@ -51,8 +51,8 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 		 */
 		public void Dispose()
 		{
-			// The manager owns the registered panels and disposes each of them.
-			foreach (WizardPanelWithNavigation navigationPanel in wizardPanels)
+			// The manager owns the registered panels and the dialog, and disposes each of them.
+			foreach (Control navigationPanel in wizardPanels)
 			{
 				//If we are specific navigation..
 				if (navigationPanel!=null)
@@ -61,6 +61,8 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 				}
 			}
 			wizardPanels.Clear();
+			if (wizardDialog != null)
+				((Form)wizardDialog).Dispose();
 		}
 
         public bool Dirty
@@ -410,8 +412,8 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 				this.InitPanel(initialWizardPanel);
 			}
 
-			//Launch the wizard
-			using (WizardBase dialog = (wizardDialog as WizardBase))
+			//Launch the wizard; the dialog is kept for another run and disposed with the manager
+			WizardBase dialog = (wizardDialog as WizardBase);
 			{
 				// Parent the dialog to AutoCAD
 				dialog.Parent = System.Windows.Forms.Control.FromHandle( 
@@ -447,10 +449,9 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 			wizardDialog.UIRoot.Controls.Add(wizardPanel);
 
 			IWizardNavigation namedWizardPanel = wizardPanel as IWizardNavigation;
-			// NavigateName is read from every displayed panel, so each panel shown here must
-			// implement IWizardNavigation.
+			// A panel without IWizardNavigation has no name to add to the title.
 			wizardDialog.UIRoot.Parent.Text = LocalResources.GetString("WizardTitlePrefix") + 
-                namedWizardPanel.NavigateName;
+                (namedWizardPanel != null ? namedWizardPanel.NavigateName : "");
 		}
 
         // Re-enabled the AutoCAD main window

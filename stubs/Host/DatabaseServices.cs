@@ -48,7 +48,15 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
 		public ObjectId ObjectId { get { return new ObjectId(database, handle); } }
 		public Database Database { get { return database; } }
-		public void UpgradeOpen() { }
+		public bool IsWriteEnabled { get; internal set; }
+
+		/// <summary>Refused, as by the host, for an object already open for write.</summary>
+		public void UpgradeOpen()
+		{
+			if (IsWriteEnabled)
+				throw new InvalidOperationException("The object is already open for write.");
+			IsWriteEnabled = true;
+		}
 		public void Dispose() { }
 
 		internal abstract XElement ToXml();
@@ -449,6 +457,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		public DBObject GetObject(ObjectId id, OpenMode mode)
 		{
 			DBObject obj = database.GetObject(id);
+			obj.IsWriteEnabled = mode == OpenMode.ForWrite;
 			if (mode == OpenMode.ForWrite && !saved.ContainsKey(id.Handle) && !added.Contains(id.Handle))
 				saved[id.Handle] = obj.ToXml();
 			return obj;

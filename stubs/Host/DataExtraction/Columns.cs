@@ -46,17 +46,6 @@ namespace Autodesk.AutoCAD.DataExtraction
 		}
 	}
 
-	/// <summary>Passes every value.</summary>
-	sealed class DxAllValuesFilter : IDxValueFilter
-	{
-		internal static readonly DxAllValuesFilter Instance = new DxAllValuesFilter();
-
-		public bool IsOk(string value)
-		{
-			return true;
-		}
-	}
-
 	public interface IDxValueFormatter
 	{
 		object Format(string value);
@@ -101,49 +90,6 @@ namespace Autodesk.AutoCAD.DataExtraction
 		public IDxValueFormatter ValueFormatter
 		{
 			get { return null; }
-		}
-	}
-
-	/// <summary>
-	/// The block name column as the report hands it out: the same column, except that without a
-	/// filter it reports one that passes every value, since the plug-in calls IsOk on it without
-	/// a null test.
-	/// </summary>
-	sealed class DxBlockNameColumnView : IDxColumn
-	{
-		readonly IDxColumn column;
-
-		internal DxBlockNameColumnView(IDxColumn column)
-		{
-			this.column = column;
-		}
-
-		public string ColumnName
-		{
-			get { return column.ColumnName; }
-		}
-
-		public string DisplayNameAlias
-		{
-			get { return column.DisplayNameAlias; }
-			set { column.DisplayNameAlias = value; }
-		}
-
-		public PropertyFlags Flags
-		{
-			get { return column.Flags; }
-			set { column.Flags = value; }
-		}
-
-		public IDxValueFilter ValueFilter
-		{
-			get { return column.ValueFilter ?? DxAllValuesFilter.Instance; }
-			set { column.ValueFilter = value is DxAllValuesFilter ? null : value; }
-		}
-
-		public IDxValueFormatter ValueFormatter
-		{
-			get { return column.ValueFormatter; }
 		}
 	}
 

@@ -244,14 +244,10 @@ namespace Autodesk.AutoCAD.DataExtraction
 			return table;
 		}
 
-		/// <summary>
-		/// The block name column (null before an extraction); without a filter its ValueFilter
-		/// passes every value instead of being null.
-		/// </summary>
+		/// <summary>The block name column (null before an extraction).</summary>
 		public IDxColumn GetBlockNameColumn()
 		{
-			IDxColumn column = Columns[DrawingDataSet.Schema.ColumnNames.BlockName];
-			return column == null ? null : new DxBlockNameColumnView(column);
+			return Columns[DrawingDataSet.Schema.ColumnNames.BlockName];
 		}
 	}
 }
