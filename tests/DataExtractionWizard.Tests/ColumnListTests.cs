@@ -30,7 +30,7 @@ namespace DataExtractionWizard.Tests
 		IDxColumn TemplateColumn(string name) { return wm.DataExtractionManager.Template.ExtractSettings.Columns[name]; }
 		string[] Cells(string column) { return list.Items.Cast<ListViewItem>().Select(i => i.SubItems[Column(column)].Text).ToArray(); }
 
-		static void Invoke(object target, Type type, string method, params object[] args)
+		internal static void Invoke(object target, Type type, string method, params object[] args)
 		{
 			type.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
 		}
@@ -86,18 +86,23 @@ namespace DataExtractionWizard.Tests
 		[Fact]
 		public void UncheckedFilterValuesDisappearFromTheListUntilTheFiltersAreReset()
 		{
-			Script(f =>
+			string uncheck = "Pine";
+			Func<Form, bool> filter = f =>
 			{
 				FilterDialog dialog = f as FilterDialog;
 				if (dialog == null)
 					return false;
-				dialog.lvValues.Items.Cast<ListViewItem>().Single(i => i.Text == "Pine").Checked = false;
+				dialog.lvValues.Items.Cast<ListViewItem>().Single(i => i.Text == uncheck).Checked = false;
 				dialog.DialogResult = DialogResult.OK;
 				return true;
-			});
+			};
+			Script(filter, filter);
 			list.FilterRows(Column("MATERIAL"));
 			Assert.DoesNotContain("Pine", Cells("MATERIAL"));
 			Assert.Contains("Oak", Cells("MATERIAL"));
+			uncheck = "1";
+			list.FilterRows(Column("Count"));
+			Assert.Equal(new[] { "2" }, Cells("Count"));
 
 			list.ResetAllFilters();
 			Assert.Contains("Pine", Cells("MATERIAL"));

@@ -124,6 +124,75 @@ namespace DataExtractionWizard.Tests
 		}
 
 		[Fact]
+		public void WizardWithAnUnnamedPanelRunsTwiceAndDisposesIt()
+		{
+			DesignablePanel panel = new DesignablePanel { NavigateFinish = true };
+			WizardManager wm = new WizardManager();
+			wm.SetDialog(new WizardBase());
+			wm.AddPanel(panel);
+			for (int run = 0; run < 2; run++)
+			{
+				Script(OnPage<DesignablePanel>(null, Finish));
+				wm.RunWizard();
+				Assert.True(wm.Complete);
+			}
+			wm.Dispose();
+			Assert.True(panel.IsDisposed);
+		}
+
+		/// <summary>Picks these files in the drawing file dialog that is showing.</summary>
+		static Func<Form, bool> PickFiles(params string[] names)
+		{
+			return f =>
+			{
+				// The file name box is the upper of the two plain combo boxes.
+				ComboBox name = f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).OrderBy(c => c.Top).FirstOrDefault();
+				if (f is WizardBase || name == null)
+					return false;
+				name.Text = string.Join(" ", names.Select(n => "\"" + n + "\""));
+				f.BeginInvoke((Action)(() => f.AcceptButton.PerformClick()));
+				return true;
+			};
+		}
+
+		[Fact]
+		public void DrawingListTakesFilesPickedAgainAfterAMissingOneAndRemovesWithoutFocus()
+		{
+			File.Copy(PathOf("second.dwg"), PathOf("gone.dwg"));
+			File.Copy(PathOf("second.dwg"), PathOf("third.dwg"));
+			Application.DocumentManager.Open(PathOf("sample.dwg"));
+			using (WizardManager wm = new WizardManager())
+			{
+				wm.SetDialog(new WizardBase());
+				SelectDrawingsPanel panel = new SelectDrawingsPanel(wm, "drawings", null, null, false, true);
+				wm.WizardBase.UIRoot.Controls.Add(panel);
+				((Form)wm.WizardBase).Show();
+				Field<RadioButton>(panel, "SelectedDrawingsRadioBtn").PerformClick();
+				object dialog = Field<object>(panel, "sdlgOpenFile");
+				// The second file goes missing after it is picked.
+				Field<System.Windows.Forms.OpenFileDialog>(dialog, "dialog").FileOk += (s, e) => File.Delete(PathOf("gone.dwg"));
+				Script(
+					PickFiles(PathOf("sample.dwg"), PathOf("gone.dwg"), PathOf("second.dwg")),
+					f =>
+					{
+						if (f is WizardBase || f.Controls.OfType<ComboBox>().Any())
+							return false;
+						f.Controls.OfType<Button>().First().PerformClick();
+						return true;
+					},
+					PickFiles(PathOf("third.dwg")));
+				ColumnListTests.Invoke(panel, typeof(SelectDrawingsPanel), "SelectDrawingsBtn_Click", null, EventArgs.Empty);
+				ListView list = Field<ListView>(panel, "DrawingsListView");
+				Assert.Equal(new[] { "sample.dwg", "second.dwg", "third.dwg" }, list.Items.Cast<ListViewItem>().Select(i => Path.GetFileName(i.Text)));
+
+				// Nothing has the focus, as after the focused item is removed.
+				list.Items[0].Selected = true;
+				ColumnListTests.Invoke(panel, typeof(SelectDrawingsPanel), "menuRemove_Click", null, EventArgs.Empty);
+				Assert.Equal(2, list.Items.Count);
+			}
+		}
+
+		[Fact]
 		public void CommandLineModeRunsTheCommandLineExtraction()
 		{
 			Environment.SetEnvironmentVariable("HOST_COMMAND_LINE", "1");
