@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.DataExtraction;
 using Autodesk.AutoCAD.DataExtractionWizard;
@@ -29,11 +28,6 @@ namespace DataExtractionWizard.Tests
 		int Column(string text) { return list.Columns.Cast<ColumnHeader>().ToList().FindIndex(c => c.Text == text); }
 		IDxColumn TemplateColumn(string name) { return wm.DataExtractionManager.Template.ExtractSettings.Columns[name]; }
 		string[] Cells(string column) { return list.Items.Cast<ListViewItem>().Select(i => i.SubItems[Column(column)].Text).ToArray(); }
-
-		internal static void Invoke(object target, Type type, string method, params object[] args)
-		{
-			type.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-		}
 
 		[Fact]
 		public void HeaderClicksSortAndFlipTheOrderInTheTemplate()

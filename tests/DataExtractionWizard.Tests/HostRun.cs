@@ -88,6 +88,12 @@ namespace DataExtractionWizard.Tests
 			throw new MissingFieldException(owner.GetType().Name, name);
 		}
 
+		/// <summary>Calls the non-public instance method of that name, declared on type.</summary>
+		public static void Invoke(object target, Type type, string method, params object[] args)
+		{
+			type.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+		}
+
 		public void Dispose()
 		{
 			Directory.Delete(Folder, true);

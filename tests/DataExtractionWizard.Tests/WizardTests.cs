@@ -181,13 +181,13 @@ namespace DataExtractionWizard.Tests
 						return true;
 					},
 					PickFiles(PathOf("third.dwg")));
-				ColumnListTests.Invoke(panel, typeof(SelectDrawingsPanel), "SelectDrawingsBtn_Click", null, EventArgs.Empty);
+				Invoke(panel, typeof(SelectDrawingsPanel), "SelectDrawingsBtn_Click", null, EventArgs.Empty);
 				ListView list = Field<ListView>(panel, "DrawingsListView");
 				Assert.Equal(new[] { "sample.dwg", "second.dwg", "third.dwg" }, list.Items.Cast<ListViewItem>().Select(i => Path.GetFileName(i.Text)));
 
 				// Nothing has the focus, as after the focused item is removed.
 				list.Items[0].Selected = true;
-				ColumnListTests.Invoke(panel, typeof(SelectDrawingsPanel), "menuRemove_Click", null, EventArgs.Empty);
+				Invoke(panel, typeof(SelectDrawingsPanel), "menuRemove_Click", null, EventArgs.Empty);
 				Assert.Equal(2, list.Items.Count);
 			}
 		}
