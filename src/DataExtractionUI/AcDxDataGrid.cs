@@ -73,8 +73,6 @@ namespace Autodesk.AutoCAD.DataExtractionUI
 				TableStyles.Add(tableStyle);
 			}
 
-			DataColumn dc = dt.Columns[nCol];
-
 			float fMaxWidth = 0;
 			// The rows the grid shows: those of the bound view, without filtered or deleted rows.
 			int nNumRows = (DataSource as DataView ?? dt.DefaultView).Count;

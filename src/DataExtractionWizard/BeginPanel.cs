@@ -496,9 +496,9 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
             {
                 if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    if (LoadTemplate(openFileDialog.Filename as string))
+                    if (LoadTemplate(openFileDialog.Filename))
                     {
-                        m_strTemplate = openFileDialog.Filename as string;
+                        m_strTemplate = openFileDialog.Filename;
                         done = false;
                         // same string to textbox filename
                         this.Filename_textBox.Text = m_strTemplate;

@@ -361,8 +361,6 @@ namespace Autodesk.AutoCAD.DataExtractionWizard {
 		/// csvSystemDefaultExt resource. The file name is stored only when the method returns true.
 		/// </summary>
 		private bool ValidateOutputFilename(string sUserInput) {
-			Document doc = Application.DocumentManager.MdiActiveDocument;
-			Editor ed = doc.Editor;
 			string ext;
 			string filepath;
 

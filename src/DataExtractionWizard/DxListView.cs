@@ -104,7 +104,6 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
       if (!this.IsColumnVisible(dc))
         return 0;
       float fWidth = 0.0f;
-      int count = dc.Table.Rows.Count;
       StringFormat strFmt = new StringFormat(StringFormat.GenericTypographic);
       SizeF sizeF;
       Graphics g = Graphics.FromHwnd(this.Handle);
@@ -702,7 +701,7 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
       {
         // The column's ordinal is used as a display index, assuming headers were created in table
         // column order.
-        idxCol = GetIDxColumn(dc.Ordinal) as IDxColumn;
+        idxCol = GetIDxColumn(dc.Ordinal);
         idxCol.ValueFilter = null;
       }
       // Rebuild the summary data and the view

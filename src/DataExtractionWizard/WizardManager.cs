@@ -82,7 +82,7 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 		 */
 		public void SetDialog(WizardBase dialog)
 		{
-			IWizardDialog candidateDialog = dialog as IWizardDialog;
+			IWizardDialog candidateDialog = dialog;
 
 			//Validate dialog
 			if (candidateDialog != null)
@@ -413,16 +413,14 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 			}
 
 			//Launch the wizard; the dialog is kept for another run and disposed with the manager
-			WizardBase dialog = (wizardDialog as WizardBase);
-			{
-				// Parent the dialog to AutoCAD
-				dialog.Parent = System.Windows.Forms.Control.FromHandle( 
-					AcadApp.MainWindow.Handle );
+			WizardBase dialog = wizardDialog as WizardBase;
+			// Parent the dialog to AutoCAD
+			dialog.Parent = System.Windows.Forms.Control.FromHandle( 
+				AcadApp.MainWindow.Handle );
 
-				//Show the modal dialog, using AutoCAD to make
-				//it a modal dialog box
-				AcadApp.ShowModalDialog( AcadApp.MainWindow, dialog, false );
-			}
+			//Show the modal dialog, using AutoCAD to make
+			//it a modal dialog box
+			AcadApp.ShowModalDialog( AcadApp.MainWindow, dialog, false );
 		}
 
 		/**
