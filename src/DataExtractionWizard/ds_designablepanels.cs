@@ -238,7 +238,6 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
             cancel = true;
             this.finish = finish;
             this.banner = banner;
-            description = description;
             wizardManager = wManager;
 
         }
