@@ -473,21 +473,21 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
                 (Autodesk.AutoCAD.Windows.OpenFileDialog.OpenFileDialogFlags)
                 ((1 * sHideReadOnly) | (2 * sHideExternalReference) | (4 * sOpenMultiple) | (512 * sPopFileListDialog) | 128);
 
-            string strFlleNameEx = "";
+            string strFileNameEx = "";
             // Start the dialog at the last loaded template if there is one; otherwise start in My
             // Documents. The trailing backslash marks it as a folder, not a file name.
             if (m_strTemplate != null && m_strTemplate.Length > 0)
-                strFlleNameEx = m_strTemplate;
+                strFileNameEx = m_strTemplate;
             else
             {
-                strFlleNameEx = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
-                if (!strFlleNameEx.EndsWith("\\"))
-                    strFlleNameEx += "\\";
+                strFileNameEx = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
+                if (!strFileNameEx.EndsWith("\\"))
+                    strFileNameEx += "\\";
             }
 
             Autodesk.AutoCAD.Windows.OpenFileDialog openFileDialog =
                     new Autodesk.AutoCAD.Windows.OpenFileDialog(LocalResources.GetString("OpenDialog"),
-                    strFlleNameEx, "blk", "AcDxBeginPanel", flags);
+                    strFileNameEx, "blk", "AcDxBeginPanel", flags);
 
             bool done = true;
             // The dialog reopens after a file that fails to load, so the user can pick again. The

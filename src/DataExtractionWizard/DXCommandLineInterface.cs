@@ -236,8 +236,8 @@ namespace Autodesk.AutoCAD.DataExtractionWizard {
 				if (choicesResult.Status == PromptStatus.OK) {
 					switch (choicesResult.StringResult) {
 						case YesKW:
-							bool bGoodOutPutFormat = false;
-							while (!bGoodOutPutFormat) {
+							bool bTemplateLoaded = false;
+							while (!bTemplateLoaded) {
 								PromptStringOptions psbk = new PromptStringOptions(LocalResources.GetString("IDS_TEMPLATE_PATH_PROMPT"));
 								psbk.AllowSpaces = true;
 								choicesResult = ed.GetString(psbk);
@@ -248,13 +248,13 @@ namespace Autodesk.AutoCAD.DataExtractionWizard {
 									if (choicesResult.StringResult.Length == 1 &&
 										choicesResult.StringResult == "~") {
 										if (BrowseLoadTemplate()) {
-											bGoodOutPutFormat = true;
+											bTemplateLoaded = true;
 										} else {
 											return;
 										}
 									} else if (checkFile(choicesResult.StringResult)) {
 										if (loadTemplateFile(choicesResult.StringResult)) {
-											bGoodOutPutFormat = true;
+											bTemplateLoaded = true;
 										} else {
 											ed.WriteMessage(LocalResources.GetString("TemplateBad"));
 										}

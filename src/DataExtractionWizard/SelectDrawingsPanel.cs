@@ -285,9 +285,9 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 			this.SelectBlocksBtn.Dock = ((System.Windows.Forms.DockStyle)(resources.GetObject("SelectBlocksBtn.Dock")));
 			this.SelectBlocksBtn.Enabled = ((bool)(resources.GetObject("SelectBlocksBtn.Enabled")));
 			this.SelectBlocksBtn.Font = ((System.Drawing.Font)(resources.GetObject("SelectBlocksBtn.Font")));
-			System.Drawing.Bitmap nomal=(Bitmap)resources.GetObject("SelectBlocksBtn.Image"); 
-			System.Drawing.Bitmap dis=(Bitmap)resources.GetObject("SelectBlocksBtn.ImageDis");
-			this.SelectBlocksBtn.SetImage(nomal,nomal,nomal,dis,nomal);
+			System.Drawing.Bitmap normal=(Bitmap)resources.GetObject("SelectBlocksBtn.Image"); 
+			System.Drawing.Bitmap disabled=(Bitmap)resources.GetObject("SelectBlocksBtn.ImageDis");
+			this.SelectBlocksBtn.SetImage(normal,normal,normal,disabled,normal);
 
 			this.SelectBlocksBtn.ImeMode = ((System.Windows.Forms.ImeMode)(resources.GetObject("SelectBlocksBtn.ImeMode")));
 			this.SelectBlocksBtn.Location = ((System.Drawing.Point)(resources.GetObject("SelectBlocksBtn.Location")));
