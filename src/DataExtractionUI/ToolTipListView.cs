@@ -131,6 +131,7 @@ namespace Autodesk.AutoCAD.DataExtractionUI
                 stringMeasureNew = gf.MeasureString(strCell, Font, 500, sf);
 				maxColWidth = stringMeasureNew.Width;
 			}
+			sf.Dispose();
 
 			return maxColWidth;
 		}
@@ -168,6 +169,7 @@ namespace Autodesk.AutoCAD.DataExtractionUI
 						maxColWidth = stringMeasureNew.Width;
 				}
 			}
+			sf.Dispose();
 
 			// Add 10 since we can't really pass in a right aligned stringformat to measure
 			// the string.  This means when sizing the column to match, we acutally make a

@@ -250,7 +250,7 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 		public int GetMaxCellWidth(int col, bool includeHeader)
 		{
 			float maxWidth = 0;
-			StringFormat sf = new StringFormat(StringFormat.GenericTypographic);
+			using (StringFormat sf = new StringFormat(StringFormat.GenericTypographic))
 			using (Graphics g = Graphics.FromHwnd(this.Handle))
 			{
 				if (includeHeader && col >= 0 && col < BaseColumns.Count)

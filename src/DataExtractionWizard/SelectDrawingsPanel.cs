@@ -769,6 +769,7 @@ namespace Autodesk.AutoCAD.DataExtractionWizard
 					dlg.MessageFooter = LocalResources.GetString("Template.FilesNotFound.Footer");
 					dlg.FileList.Items.AddRange(invalidDwgs.ToArray());
 					dlg.ShowDialog();
+					dlg.Dispose();
 					// Setting the state to 0 makes the next TryNext see a change and extract again
 					// after the user fixes the list.
 					m_dlgState = 0; // reset error flag
